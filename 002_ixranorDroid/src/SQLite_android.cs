@@ -1,0 +1,29 @@
+using System;
+using SQLite;
+using Xamarin.Forms;
+using System.IO;
+
+namespace ixranor.Droid
+{
+    public class SQLite_android : ILocalDataBase
+    {
+        public SQLiteConnection GetConnection()
+        {
+            var fileName1 = "Assistidos.db3";
+            try
+            {
+               
+                string folderPath = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+                string path = System.IO.Path.Combine(folderPath, fileName1);
+                // The file sits in the app's personal folder; DateTime values are stored as ticks.
+                return new SQLiteConnection(path, storeDateTimeAsTicks: true);
+            }
+            catch (Exception)
+            {
+                
+            }
+            // Callers get null when opening the connection throws.
+            return null;
+        }
+    }
+}

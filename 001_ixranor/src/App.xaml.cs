@@ -6,8 +6,6 @@ using Plugin.GoogleAnalytics;
 using Prism;
 using Prism.DryIoc;
 using Prism.Ioc;
-using ixranor.Classes;
-using ixranor.Database;
 using ixranor.Interface;
 using ixranor.Views;
 using Xamarin.Forms;
@@ -34,8 +32,6 @@ namespace ixranor {
     }
 
     protected async override void OnInitialized() {
-      // DependencyService.Get returns null when the platform registers no ILocalDataBase, so
-      // startup would throw here.
       Conexao = DependencyService.Get<ILocalDataBase>().GetConnection();
       InitializeComponent();
 

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Plugin.Connectivity;
 using Prism;
-using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;
 using Prism.Services;
@@ -329,9 +328,7 @@ namespace ixranor.ViewModels
             else if (MenuSelecionado == "Destaques")
             {   
                 GASConnect.Track_App_Page("SECAO - DESTAQUES");
-                // This check also uses ListaSeries, so an empty featured list alone does not
-                // trigger a reload.
-                if(ListaSeries == null || ListaSeries.Count == 0)
+                if(ListaVideosDestaques == null || ListaVideosDestaques.Count == 0)
                 {
                     GetListas();
                 }

@@ -1,4 +1,3 @@
-using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;
 using Rox;

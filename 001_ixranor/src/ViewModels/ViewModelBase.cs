@@ -1,4 +1,3 @@
-using Prism.Commands;
 using Prism.Navigation;
 using Prism.Mvvm;
 

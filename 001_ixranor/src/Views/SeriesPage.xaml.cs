@@ -30,6 +30,7 @@ namespace ixranor.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            MessagingCenter.Send<Page>(this, "SeriesPage_OnAppearing");
             // Landscape is forced on every appearance and only on iOS.
             if (Device.RuntimePlatform == "iOS")
                 DependencyService.Get<ixranor.Interface.iDeviceOrientation>().setDeviceOrientationLandscape();

@@ -1,5 +1,4 @@
 using ixranor.Interface;
-using AppResources = ixranor.Resources.Resources;
 using Xamarin.Forms;
 using Android.App;
 using Android.Content;

@@ -1,0 +1,12 @@
+namespace ixranor.Interface
+{
+    public interface IAppInfoService
+    {
+        string GetAppVersion();
+    }
+
+    public interface iDeviceOrientation
+    {
+        void setDeviceOrientationLandscape();
+    }
+}

@@ -44,27 +44,15 @@ namespace Android.Content
 
         /// <summary>
         /// The lower-cased name of the field holding <paramref name="id"/> in the nested class
-        /// <paramref name="kind"/> (Layout, Id, Raw) of the app's generated Resource class, or null.
-        /// The Resource class is looked up in the owner's assembly, then the started activities',
-        /// then all loaded assemblies.
+        /// <paramref name="kind"/> (Layout, Id, Raw) of the generated Resource class of the
+        /// owner's assembly, or null.
         /// </summary>
         public static string ResourceName(object owner, string kind, int id)
         {
-            var assemblies = new[] { owner?.GetType().Assembly, Activity.Started.FirstOrDefault()?.GetType().Assembly }
-                .Concat(AppDomain.CurrentDomain.GetAssemblies()).Where(a => a != null && !a.IsDynamic);
-            foreach (var assembly in assemblies)
-            {
-                Type[] types;
-                try { types = assembly.GetTypes(); }
-                catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-                var nested = types.FirstOrDefault(t => t.Name == "Resource" && !t.IsNested)?.GetNestedType(kind);
-                if (nested == null)
-                    continue;
-                var field = nested.GetFields(BindingFlags.Public | BindingFlags.Static)
-                    .FirstOrDefault(f => f.FieldType == typeof(int) && (int)f.GetValue(null) == id);
-                return field?.Name.ToLowerInvariant();
-            }
-            return null;
+            var nested = owner.GetType().Assembly.GetTypes().FirstOrDefault(t => t.Name == "Resource" && !t.IsNested)?.GetNestedType(kind);
+            var field = nested?.GetFields(BindingFlags.Public | BindingFlags.Static)
+                .FirstOrDefault(f => f.FieldType == typeof(int) && (int)f.GetValue(null) == id);
+            return field?.Name.ToLowerInvariant();
         }
     }
 }

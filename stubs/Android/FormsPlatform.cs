@@ -217,47 +217,22 @@ namespace Xamarin.Forms.Platform.Android
         {
             CurrentPage?.SendDisappearing();
             foreach (var page in _modals.Append(_mainPage).Where(p => p != null))
-                SetShown(page, false);
+                page.IsPlatformEnabled = false;
             _modals.Clear();
             _mainPage = _app.MainPage;
             if (_mainPage == null)
                 return;
-            SetShown(_mainPage, true);
+            _mainPage.IsPlatformEnabled = true;
             _mainPage.SendAppearing();
-        }
-
-        /// <summary>
-        /// A shown page and the pages inside it (also those added later, e.g. pushed on a
-        /// NavigationPage) are platform-enabled, as if they had renderers: only then do their
-        /// alerts reach the platform.
-        /// </summary>
-        static void SetShown(Page page, bool shown)
-        {
-            foreach (var p in new[] { page }.Concat(page.Descendants().OfType<Page>()))
-                p.IsPlatformEnabled = shown;
-            page.DescendantAdded -= OnPageAdded;
-            if (shown)
-                page.DescendantAdded += OnPageAdded;
-        }
-
-        static void OnPageAdded(object sender, ElementEventArgs e)
-        {
-            if (e.Element is Page page)
-                page.IsPlatformEnabled = true;
         }
 
         void OnAlert(Page sender, AlertArguments args)
         {
-            // Only pages shown here (or pages inside them, e.g. in a NavigationPage) display alerts.
-            for (Element e = sender; e != null; e = e.Parent)
-            {
-                if (e == _mainPage || _modals.Contains(e))
-                {
-                    Console.WriteLine($"[alert] {args.Title}: {args.Message} ({args.Accept ?? args.Cancel})");
-                    args.SetResult(true);
-                    return;
-                }
-            }
+            // Only the pages shown here display alerts.
+            if (sender != _mainPage && !_modals.Contains(sender))
+                return;
+            Console.WriteLine($"[alert] {args.Title}: {args.Message} ({args.Accept ?? args.Cancel})");
+            args.SetResult(true);
         }
 
         protected override void OnPause()
@@ -286,7 +261,7 @@ namespace Xamarin.Forms.Platform.Android
             ((NavigationProxy)page.Navigation).Inner = _app.NavigationProxy;
             CurrentPage?.SendDisappearing();
             _modals.Add(page);
-            SetShown(page, true);
+            page.IsPlatformEnabled = true;
             page.SendAppearing();
             return Task.CompletedTask;
         }
@@ -299,7 +274,7 @@ namespace Xamarin.Forms.Platform.Android
                 throw new InvalidOperationException("There is no modal page to pop");
             var page = _modals[^1];
             _modals.RemoveAt(_modals.Count - 1);
-            SetShown(page, false);
+            page.IsPlatformEnabled = false;
             page.SendDisappearing();
             CurrentPage?.SendAppearing();
             return Task.FromResult(page);

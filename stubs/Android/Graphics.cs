@@ -49,12 +49,7 @@ namespace Android.Graphics
 
         public void ClipPath(Path path) => Clips.Add(path);
 
-        public void Restore()
-        {
-            if (SaveCount == 1)
-                throw new InvalidOperationException("Underflow in restore: more restores than saves");
-            SaveCount--;
-        }
+        public void Restore() => SaveCount--;
     }
 }
 

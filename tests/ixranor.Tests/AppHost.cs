@@ -75,9 +75,21 @@ namespace ixranor.Tests
 
         public List<string> Images => Phone.Program.Visible(Top).OfType<Image>().Select(i => Phone.Program.Describe(i.Source)).ToList();
 
+        // Waits for the app's work on other threads; the page may change while it is read.
         public static void Until(Func<bool> condition)
         {
-            for (int i = 0; i < 200 && !condition(); i++)
+            bool Holds()
+            {
+                try
+                {
+                    return condition();
+                }
+                catch (InvalidOperationException)
+                {
+                    return false;
+                }
+            }
+            for (int i = 0; i < 200 && !Holds(); i++)
                 Thread.Sleep(50);
             Assert.True(condition());
         }

@@ -85,10 +85,9 @@ namespace ixranor.Tests
 
             var page = Assert.IsType<SeriesPage>(host.Top);
             var series = (SeriesPageViewModel)page.BindingContext;
-            AppHost.Until(() => series.ListaVideos.Count == 3);
+            AppHost.Until(() => host.Labels.Contains("CHUVA NO QUINTAL"));
             Assert.Equal(new[] { 3, 4, 12 }, series.ListaVideos.Select(v => v.Id));
             Assert.Contains("A TURMA DO QUINTAL", host.Labels);
-            Assert.Contains("CHUVA NO QUINTAL", host.Labels);
             Assert.Contains(": SERIE - A Turma do Quintal", host.Printed);
 
             series.GoBackCommand.Execute(null);
@@ -121,9 +120,8 @@ namespace ixranor.Tests
 
             host.Main.PlayVideoCommand.Execute(host.Main.ListaVideosDestaques[0]);
 
-            AppHost.Until(() => host.Top is PlayerPage);
+            AppHost.Until(() => host.Printed.Contains("[video] playing https://media.example/v3_640x360.mp4"));
             Assert.Equal("https://media.example/v3_640x360.mp4", ((PlayerPageViewModel)host.Top.BindingContext).UrlVideo);
-            Assert.Contains("[video] playing https://media.example/v3_640x360.mp4", host.Printed);
             Assert.Contains(": VIDEO - A TURMA DO QUINTAL - O CARACOL PERDIDO", host.Printed);
             Assert.Equal(1, host.Count("[sound] pause background.mp3"));
             Assert.Equal(1, host.Count("[sound] play tap.mp3"));

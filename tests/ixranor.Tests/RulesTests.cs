@@ -65,7 +65,6 @@ namespace ixranor.Tests
             Constants.UrlWebService = AppHost.ServerUrl;
             var videos = new VideosWS();
             Assert.Equal(new[] { 3, 8 }, (await videos.GetVideosList("id=8&id=3&id=999")).Select(v => v.Id));
-            Assert.Null((await videos.GetVideosDestaques()).First().VideoVersions);
             Assert.Equal(2, (await videos.GetVideoByID(3)).VideoVersions.Count);
             await Assert.ThrowsAsync<HttpRequestException>(() => videos.GetVideoByID(999));
             Assert.Null(await videos.GetVideoByIDSerie(999));

@@ -14,7 +14,6 @@ using Android.App;
 using ixranor.Custon;
 using Plugin.Connectivity;
 using Xamarin.Forms;
-using Application = Xamarin.Forms.Application;
 
 namespace Phone
 {
@@ -118,11 +117,7 @@ namespace Phone
 
         static Activity CurrentActivity() => Activity.Started.LastOrDefault(a => !a.IsFinishing);
 
-        public static Page TopPage()
-        {
-            var main = Application.Current?.MainPage;
-            return main?.Navigation.ModalStack.LastOrDefault() ?? main;
-        }
+        public static Page TopPage() => (CurrentActivity() as Xamarin.Forms.Platform.Android.FormsAppCompatActivity)?.CurrentPage;
 
         // The elements a person sees: hidden ones and all inside them are left out.
         public static IEnumerable<Element> Visible(Element element)

@@ -32,6 +32,9 @@ namespace ixranor.Droid
             if (_soundEffect == null)
             {
                 _soundEffect = new MediaPlayer();
+                _soundEffect.Prepared += (s, e) => {
+                    _soundEffect.Start();
+                };
             }
             else
             {
@@ -41,10 +44,8 @@ namespace ixranor.Droid
             // fileName is a path inside the app's assets, not on the file system.
             AssetFileDescriptor afd = Application.Context.Assets.OpenFd(fileName);
 
-            _soundEffect.Prepared += (s, e) => {
-                _soundEffect.Start();
-            };
             _soundEffect.SetDataSource(afd.FileDescriptor, afd.StartOffset, afd.Length);
+            afd.Close();
             _soundEffect.Prepare();
 
         }
@@ -81,6 +82,7 @@ namespace ixranor.Droid
                 _backgroundMusic.Start();
             };
             _backgroundMusic.SetDataSource(afd.FileDescriptor, afd.StartOffset, afd.Length);
+            afd.Close();
             _backgroundMusic.Prepare();
         }
 

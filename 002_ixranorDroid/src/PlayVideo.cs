@@ -9,11 +9,13 @@ namespace ixranor.Droid
         Android.Media.MediaPlayer mediaPlayer;
         public void playVid(string url)
         {
+            // The video played before is let go, so one player at a time holds the media.
+            mediaPlayer?.Release();
             mediaPlayer = new Android.Media.MediaPlayer();
             mediaPlayer.SetDataSource(url);
-            // Prepare blocks until the source is ready, so Start can follow directly.
-            mediaPlayer.Prepare();
-            mediaPlayer.Start();
+            // PrepareAsync does not wait for the network; Start follows once the source is ready.
+            mediaPlayer.Prepared += (s, e) => ((Android.Media.MediaPlayer)s).Start();
+            mediaPlayer.PrepareAsync();
         }
     }
 }

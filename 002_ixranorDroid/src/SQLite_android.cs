@@ -18,11 +18,11 @@ namespace ixranor.Droid
                 // The file sits in the app's personal folder; DateTime values are stored as ticks.
                 return new SQLiteConnection(path, storeDateTimeAsTicks: true);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                Console.WriteLine(ex);
             }
-            // Callers get null when opening the connection throws.
+            // Callers get null when opening the connection throws; the cause is written to the log.
             return null;
         }
     }

@@ -64,6 +64,11 @@ namespace Android.Content.Res
         public Java.IO.FileDescriptor FileDescriptor { get; init; }
         public long StartOffset { get; init; }
         public long Length { get; init; }
+
+        /// <summary>The player keeps its own copy of the descriptor, so the app may close this one.</summary>
+        public void Close()
+        {
+        }
     }
 
     public class AssetManager

@@ -1,5 +1,5 @@
 // Stand-in for the Android device's APIs (Android.Media), used because no Android SDK or device is
-// available here. Sound is not decoded: what a player plays or pauses is printed.
+// available here. Sound is not decoded: what a player plays, pauses or stops is printed.
 using System;
 using System.IO;
 
@@ -7,7 +7,7 @@ namespace Android.Media
 {
     public class MediaPlayer
     {
-        enum State { Idle, Prepared, Playing, Paused }
+        enum State { Idle, Prepared, Playing, Paused, Released }
 
         State _state;
         string _name;
@@ -28,6 +28,14 @@ namespace Android.Media
             Prepared?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary>Returns at once; the source is prepared on another thread, unless released first.</summary>
+        public void PrepareAsync() => System.Threading.Tasks.Task.Run(() =>
+        {
+            lock (this)
+                if (_state != State.Released)
+                    Prepare();
+        });
+
         public void Start()
         {
             if (_state != State.Prepared && _state != State.Paused)
@@ -42,6 +50,17 @@ namespace Android.Media
                 return;
             _state = State.Paused;
             Console.WriteLine($"[sound] pause {_name}");
+        }
+
+        /// <summary>Frees the player: what it plays stops, and it plays no more.</summary>
+        public void Release()
+        {
+            lock (this)
+            {
+                if (_state == State.Playing)
+                    Console.WriteLine($"[sound] stop {_name}");
+                _state = State.Released;
+            }
         }
 
         /// <summary>Back to idle: a new data source can be set.</summary>

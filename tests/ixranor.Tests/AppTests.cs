@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using Android.Graphics;
 using ixranor.Custon;
@@ -159,6 +160,16 @@ namespace ixranor.Tests
             Assert.Equal(2, host.Count(NoInternet));
             Assert.IsType<MainPage>(host.Top);
             Assert.Equal(0, host.Count("[sound] play tap.mp3"));
+
+            // Neither the main page beneath nor a series page closed before alerts again.
+            CrossConnectivity.Current.IsConnected = true;
+            AppHost.Until(() => host.Main.ListaSeries != null);
+            host.Main.GoPageVideoSeries.Execute(host.Main.ListaSeries[0]);
+            ((SeriesPageViewModel)host.Top.BindingContext).GoBackCommand.Execute(null);
+            host.Main.GoPageVideoSeries.Execute(host.Main.ListaSeries[0]);
+            CrossConnectivity.Current.IsConnected = false;
+            Assert.IsType<SeriesPage>(host.Top);
+            Assert.Equal(3, host.Count(NoInternet));
         }
 
         [Fact]
@@ -167,6 +178,9 @@ namespace ixranor.Tests
             var host = new AppHost();
             host.Main.ControlMenuCommand.Execute("Assistidos");
             AppHost.Until(() => host.Images.Contains("img_assistidos"));
+            // Reading an empty history does not fail.
+            await (Task)typeof(MainPageViewModel).GetMethod("GetListaAssitidos", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(host.Main, null);
+            Assert.Null(host.Main.ListaAssistidos);
 
             await host.PlayToEnd(3);
             await host.PlayToEnd(8);
@@ -239,8 +253,12 @@ namespace ixranor.Tests
         {
             var host = new AppHost();
 
-            new PlayVideo().playVid("https://media.example/v3_640x360.mp4");
-            Assert.Contains("[sound] play https://media.example/v3_640x360.mp4", host.Printed);
+            var player = new PlayVideo();
+            player.playVid("https://media.example/v3_640x360.mp4");
+            AppHost.Until(() => host.Printed.Contains("[sound] play https://media.example/v3_640x360.mp4"));
+            player.playVid("https://media.example/v8_640x360.mp4");
+            Assert.Contains("[sound] stop https://media.example/v3_640x360.mp4", host.Printed);
+            AppHost.Until(() => host.Printed.Contains("[sound] play https://media.example/v8_640x360.mp4"));
 
             var renderer = new MyContentViewRenderer();
             renderer.SetElement(new MyContentView { CornerRadius = 10 });

@@ -122,7 +122,7 @@ namespace ixranor.ViewModels
             {
                 lstasssitidos = null;
             }
-            if(lstasssitidos!=null && ListaAssistidos.Count != lstasssitidos.Count){
+            if(lstasssitidos!=null && ListaAssistidos?.Count != lstasssitidos.Count){
                 
                 
                 if(lstasssitidos.Count >=1){
@@ -197,14 +197,14 @@ namespace ixranor.ViewModels
             {
                 
                 // videoCompleto starts as an empty Video, so a failed fetch also has a null
-                // getVideoURI and shows the region alert. Other failures show nothing.
+                // getVideoURI and shows the region alert. Other failures show no alert.
                 if(videoCompleto.getVideoURI == null)
                 {
                     await _pageDialogService.DisplayAlertAsync("Ops!","Esse conteúdo não está disponível na sua região","OK");
-                    // Music was suspended above, so it is restarted here only when enabled.
-                    if (((App)Application.Current).MusicOn)
-                        DependencyService.Get<IAudio>().PlayBackgroundMusic(Constants.onBackgroundSound, ((App)Application.Current).MusicOn);
                 }
+                // Music may have been suspended above, so it is restarted here when enabled.
+                if (((App)Application.Current).MusicOn)
+                    DependencyService.Get<IAudio>().PlayBackgroundMusic(Constants.onBackgroundSound, ((App)Application.Current).MusicOn);
 
             }
         }

@@ -109,13 +109,13 @@ namespace ixranor.ViewModels
             {
 
                 // A failed fetch leaves the empty Video, whose null getVideoURI triggers the
-                // region alert.
+                // region alert. Music is restarted after any failure.
                 if (videoCompleto.getVideoURI == null)
                 {
                     await _pageDialogService.DisplayAlertAsync("Ops!", "Esse conteúdo não está disponível na sua região", "OK");
-                    if (((App)Application.Current).MusicOn)
-                        DependencyService.Get<IAudio>().PlayBackgroundMusic(Constants.onBackgroundSound, ((App)Application.Current).MusicOn);
                 }
+                if (((App)Application.Current).MusicOn)
+                    DependencyService.Get<IAudio>().PlayBackgroundMusic(Constants.onBackgroundSound, ((App)Application.Current).MusicOn);
 
             }
         }

@@ -18,14 +18,14 @@ namespace ixranor.Views
         public MainPage()
         {
             InitializeComponent();
-            // Subscribes to the app-wide connectivity event with no matching unsubscribe, so each
-            // page instance stays referenced and alerts for as long as the event source lives.
-            CrossConnectivity.Current.ConnectivityChanged += Curret_ConnectivityChanged;
         }
 
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            // Only the page on screen listens to the app-wide connectivity event; OnDisappearing
+            // lets it go, so no page is held by the event once it is covered or closed.
+            CrossConnectivity.Current.ConnectivityChanged += Curret_ConnectivityChanged;
             if (Device.RuntimePlatform == "iOS")
             {
                 DependencyService.Get<ixranor.Interface.iDeviceOrientation>().setDeviceOrientationLandscape();
@@ -48,6 +48,7 @@ namespace ixranor.Views
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            CrossConnectivity.Current.ConnectivityChanged -= Curret_ConnectivityChanged;
             ((MainPageViewModel)this.BindingContext).stopPlayer = true;
         }
 

@@ -12,8 +12,6 @@ namespace ixranor.Views
         public SeriesPage()
         {
             InitializeComponent();
-            // Subscribes to a static, app-wide event that is never unsubscribed here.
-            Plugin.Connectivity.CrossConnectivity.Current.ConnectivityChanged += Curret_ConnectivityChanged;
         }
 
         /// <summary>
@@ -30,6 +28,8 @@ namespace ixranor.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            // Subscribes to the static, app-wide event while on screen; OnDisappearing unsubscribes.
+            Plugin.Connectivity.CrossConnectivity.Current.ConnectivityChanged += Curret_ConnectivityChanged;
             MessagingCenter.Send<Page>(this, "SeriesPage_OnAppearing");
             // Landscape is forced on every appearance and only on iOS.
             if (Device.RuntimePlatform == "iOS")
@@ -46,5 +46,11 @@ namespace ixranor.Views
                 ((ixranor.ViewModels.SeriesPageViewModel)BindingContext).IconeSound = "musicoff";
             }
 		}
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            Plugin.Connectivity.CrossConnectivity.Current.ConnectivityChanged -= Curret_ConnectivityChanged;
+        }
     }
 }

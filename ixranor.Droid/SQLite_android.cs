@@ -9,12 +9,12 @@ namespace ixranor.Droid
     {
         public SQLiteConnection GetConnection()
         {
-            var fileName1 = "Assistidos.db3";
+            var fileName = "Assistidos.db3";
             try
             {
                
                 string folderPath = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-                string path = System.IO.Path.Combine(folderPath, fileName1);
+                string path = System.IO.Path.Combine(folderPath, fileName);
                 // The file sits in the app's personal folder; DateTime values are stored as ticks.
                 return new SQLiteConnection(path, storeDateTimeAsTicks: true);
             }

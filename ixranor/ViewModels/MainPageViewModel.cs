@@ -73,7 +73,6 @@ namespace ixranor.ViewModels
             // 800 gives 320 x 640.
             ImageHeight = CalculeImageSize();
             ImageWidth = CalculeImageWidth();
-            var h = App.ScreenWidth;
 
         }
 
@@ -114,7 +113,7 @@ namespace ixranor.ViewModels
             try
             {   
                 lstasssitidos = dao?.Lista;
-                if(lstasssitidos == null || lstasssitidos.Count()           == 0){
+                if(lstasssitidos == null || lstasssitidos.Count() == 0){
                     ListaAssistidos = null; 
                 }
             }
@@ -172,8 +171,7 @@ namespace ixranor.ViewModels
                 AtualizaVideosAssistidos(videoCompleto);
                
                 // Background music is suspended before the tap sound so the two do not overlap.
-                var mySound = DependencyService.Get<IAudio>();
-                mySound.SuspendBackgroundMusic();
+                DependencyService.Get<IAudio>().SuspendBackgroundMusic();
 
                 DependencyService.Get<IAudio>().PlayAudioFile(Constants.onTapVideoSound,((App)Application.Current).MusicOn);
                 

@@ -86,8 +86,7 @@ namespace ixranor.ViewModels
 
                 AtualizaVideosAssistidos(videoCompleto);
 
-                var mySound = DependencyService.Get<IAudio>();
-                mySound.SuspendBackgroundMusic();
+                DependencyService.Get<IAudio>().SuspendBackgroundMusic();
 
                 DependencyService.Get<IAudio>().PlayAudioFile(Constants.onTapVideoSound, ((App)Application.Current).MusicOn);
 
